@@ -69,9 +69,11 @@ namespace BelsaRix
             p.StartInfo.WorkingDirectory = workingDir;
             p.StartInfo.Arguments = cmdString;
             var resut = p.Start();
+            var errTask = p.StandardError.ReadToEndAsync();
+            var infoTask = p.StandardOutput.ReadToEndAsync();
             p.WaitForExit();
-            errInfo = p.StandardError.ReadToEnd();
-            var info = p.StandardOutput.ReadToEnd();
+            errInfo = errTask.Result;
+            var info = infoTask.Result;
             p.Close();
 
             return info;
@@ -135,8 +137,9 @@ namespace BelsaRix
             p.StandardInput.AutoFlush = true;
             p.StandardInput.Close();
 
+            var stTask = p.StandardOutput.ReadToEndAsync();
             string errInfo = p.StandardError.ReadToEnd();
-            stInfo = p.StandardOutput.ReadToEnd();
+            stInfo = stTask.Result;
            p.WaitForExit();
            p.Close();
 

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace BelsaRix
 {
@@ -15,7 +17,8 @@ namespace BelsaRix
 
             var thisDir = AppDomain.CurrentDomain.BaseDirectory;
             var exePath = Path.Combine(thisDir, "build.exe");
-            var cmd_string = string.Join(" ",args);
+            // 每个参数加引号：保留其中的空格、引号和结尾的反斜杠
+            var cmd_string = string.Join(" ",args.Select(a => "\"" + Regex.Replace(Regex.Replace(a, @"(\\*)""", @"$1$1\"""), @"(\\+)\z", "$1$1") + "\""));
             CmdHelper.ExecuteAsc(exePath, cmd_string, thisDir);
         }
 

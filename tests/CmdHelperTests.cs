@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace BelsaRix.Tests
@@ -10,7 +12,7 @@ namespace BelsaRix.Tests
     public class CmdHelperTests
     {
         [Fact]
-        public void ExecuteReturnsOutputAndHandsBackErrors()
+        public async Task ExecuteReturnsOutputAndHandsBackErrors()
         {
             var dir = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(dir, "a.txt"), "x\n");
@@ -20,10 +22,16 @@ namespace BelsaRix.Tests
 
             Assert.Equal("build: a.txt (1 lines)\n", output);
             Assert.Equal("build: b.txt not found\n", errInfo);
+
+            // more output on both streams than a pipe holds
+            var many = string.Join(" ", Enumerable.Repeat("a.txt b.txt", 5000));
+            output = await Task.Run(() => CmdHelper.Execute(buildExe, many, out errInfo, dir)).WaitAsync(TimeSpan.FromSeconds(30));
+            Assert.Equal(5000 * 23, output.Length);
+            Assert.Equal(5000 * 23, errInfo.Length);
         }
 
         [Fact]
-        public void CmdExecuteRunsInTheGivenFolder()
+        public async Task CmdExecuteRunsInTheGivenFolder()
         {
             var dir = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(dir, "note.txt"), "hello");
@@ -35,6 +43,11 @@ namespace BelsaRix.Tests
             errInfo = CmdHelper.CmdExecute("cat gone.txt", out stInfo, dir);
             Assert.Equal("", stInfo);
             Assert.Contains("gone.txt", errInfo);
+
+            // more standard output than a pipe holds
+            errInfo = await Task.Run(() => CmdHelper.CmdExecute("seq 100000", out stInfo, dir)).WaitAsync(TimeSpan.FromSeconds(30));
+            Assert.Equal("", errInfo);
+            Assert.EndsWith("\n99999\n100000\n", stInfo);
         }
     }
 }

@@ -28,10 +28,13 @@ namespace BelsaRix.Tests
             var file = Path.GetTempFileName();
             File.WriteAllText(file, "one\ntwo\n");
             var missing = file + ".missing";
+            var spaced = file + " spaced";
+            File.WriteAllText(spaced, "one\n");
 
-            var output = Run(file, missing);
+            var output = Run(file, missing, spaced);
 
             Assert.Contains("build: " + file + " (2 lines)", output);
+            Assert.Contains("build: " + spaced + " (1 lines)", output);
             Assert.Contains("[Error!]build: " + missing + " not found", output);
         }
 
