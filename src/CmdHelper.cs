@@ -22,8 +22,6 @@ namespace BelsaRix
         /// <param name="dataHandler">第一个参数为收到的数据，第二个参数为error标识位：true为error, false 正常数据</param>
         public static void ExecuteAsc(string exefilePath,string cmdString, string workingDir = null,Action<string,bool> dataHandler = null)
         {
-            var arg = cmdString;
-
             var p = new System.Diagnostics.Process();
             p.StartInfo.CreateNoWindow = true;
             p.StartInfo.UseShellExecute = false;
@@ -57,8 +55,6 @@ namespace BelsaRix
         /// <returns></returns>
         public static string Execute(string exefilePath,string cmdString, out string errInfo, string workingDir = null)
         {
-            var arg = cmdString;
-
             var p = new System.Diagnostics.Process();
             p.StartInfo.CreateNoWindow = true;
             p.StartInfo.UseShellExecute = false;
@@ -68,7 +64,7 @@ namespace BelsaRix
             p.StartInfo.FileName = exefilePath;
             p.StartInfo.WorkingDirectory = workingDir;
             p.StartInfo.Arguments = cmdString;
-            var resut = p.Start();
+            p.Start();
             var errTask = p.StandardError.ReadToEndAsync();
             var infoTask = p.StandardOutput.ReadToEndAsync();
             p.WaitForExit();
@@ -118,30 +114,27 @@ namespace BelsaRix
         /// <returns>错误信息</returns>
         public static string CmdExecute(string cmdString, out string stInfo, string workingDir = null)
         {
-            var arg = "cmd.exe";
-            var cmd = cmdString;
-
             var p = new Process();
             p.StartInfo.CreateNoWindow = true;
             p.StartInfo.UseShellExecute = false;
             p.StartInfo.RedirectStandardInput = true;
             p.StartInfo.RedirectStandardOutput = true;
             p.StartInfo.RedirectStandardError = true;
-            p.StartInfo.FileName = arg;
+            p.StartInfo.FileName = "cmd.exe";
             p.Start();
             if (Directory.Exists(workingDir))
             {
                 p.StandardInput.WriteLine("cd /d \"" + workingDir + "\"");
             }
-            p.StandardInput.WriteLine(cmd + "&exit");
+            p.StandardInput.WriteLine(cmdString + "&exit");
             p.StandardInput.AutoFlush = true;
             p.StandardInput.Close();
 
             var stTask = p.StandardOutput.ReadToEndAsync();
             string errInfo = p.StandardError.ReadToEnd();
             stInfo = stTask.Result;
-           p.WaitForExit();
-           p.Close();
+            p.WaitForExit();
+            p.Close();
 
             return errInfo;
         }
