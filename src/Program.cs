@@ -22,15 +22,15 @@ namespace BelsaRix
             CmdHelper.ExecuteAsc(exePath, cmd_string, thisDir);
         }
 
-        private static void CmdHelper_DataEventHnd(string arg1, bool arg2)
+        private static void CmdHelper_DataEventHnd(string data, bool isError)
         {
-            if (arg2)
+            if (isError)
             {
-                Console.WriteLine("[Error!]"+arg1);
+                Console.WriteLine("[Error!]"+data);
             }
             else
             {
-                Console.WriteLine(arg1??"");
+                Console.WriteLine(data??"");
             }
         }
     }
