@@ -26,8 +26,8 @@ namespace BelsaRix.Tests
             // more output on both streams than a pipe holds
             var many = string.Join(" ", Enumerable.Repeat("a.txt b.txt", 5000));
             output = await Task.Run(() => CmdHelper.Execute(buildExe, many, out errInfo, dir)).WaitAsync(TimeSpan.FromSeconds(30));
-            Assert.Equal(5000 * 23, output.Length);
-            Assert.Equal(5000 * 23, errInfo.Length);
+            Assert.Equal(string.Concat(Enumerable.Repeat("build: a.txt (1 lines)\n", 5000)), output);
+            Assert.Equal(string.Concat(Enumerable.Repeat("build: b.txt not found\n", 5000)), errInfo);
         }
 
         [Fact]
